@@ -62,9 +62,9 @@ public class TotalStats : Singleton<TotalStats> {
             if (gamePlayed == 0 || gameWon == 0) {
                 return "0%";
             } else {
-                // The ratio is rounded to four decimals before scaling. For example, 2 wins in 3
-                // games gives 0.6667 * 100 = 66.67%.
-                return "" + (System.Math.Round(gameWon / (float)gamePlayed, 4) * 100) + "%";
+                // The percentage is rounded to two decimals. For example, 2 wins in 3 games gives
+                // 66.67%, and 5 wins in 9 gives 55.56%.
+                return "" + System.Math.Round(gameWon * 100.0 / gamePlayed, 2) + "%";
             }
         }
 

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Orientation {
+    /// <summary>
+    /// 1 for portrait, 2 for landscape.
+    /// </summary>
+    public static int ScreentOrientationToMyOrientation(ScreenOrientation orientation) {
+        if (orientation == ScreenOrientation.Portrait || orientation == ScreenOrientation.PortraitUpsideDown) {
+            return 1;
+        }
+        return 2;
+    }
+}
