@@ -113,8 +113,11 @@ public class BottomTests : SceneTest {
         Assert.True(bottom.uiOptionTipGo.activeSelf);
         Messenger.Broadcast("ShowDailyWinCrownAniMessage", new DateTime(2026, 12, 1), true);
         Assert.Equal("2026-12-01\nTop score!", bottom.uiDaily.uiLabel.text);
+        bottom.ShowOptionTips(false);
         bottom.Show(false);
+        Messenger.Broadcast("ShowFinishRateMessage");
         Messenger.Broadcast("Show7DayWinCrownAniMessage", 3);
+        Assert.False(bottom.uiOptionTipGo.activeSelf);
         Assert.Null(bottom.ui7Day.uiAnimation.clip);
         bottom.Show(true);
         Messenger.Broadcast("Show7DayWinCrownAniMessage", 3);
