@@ -87,8 +87,8 @@ public class HintMoveCtrl {
         movePosition = sourceSlot.GetEmptyPosition(cardList.Count);
         // The hint marker aims at the middle of the target stack, half the vertical span between
         // the first and last empty position.
-        hintMovePosition = new Vector3(movePosition[0].x, movePosition[0].y, 0);
         if (movePosition.Count > 0) {
+            hintMovePosition = new Vector3(movePosition[0].x, movePosition[0].y, 0);
             float dist = Math.Abs(movePosition[movePosition.Count - 1].y - movePosition[0].y);
             hintMovePosition.y -= dist/2;
         }

@@ -188,38 +188,40 @@ public class TotalStats : Singleton<TotalStats> {
             ++stats.gameWon;
         }
 
-        // The streak only grows when this win follows a win. This check must run before
-        // lastGameResult is overwritten below.
+        // A win after a win grows the streak, another win starts it and a loss resets it. This
+        // check must run before lastGameResult is overwritten below.
         if (result && stats.lastGameResult) {
             ++stats.winningStreak;
+        } else {
+            stats.winningStreak = result ? 1 : 0;
         }
 
         stats.lastGameResult = result;
 
-        // The first game seeds the best value. After that only a nonzero smaller count replaces
-        // it, so 0 moves never displaces a set best.
-        if (stats.bestMoves == 0) {
+        // Only a win sets the bests. The first seeds the best value. After that only a nonzero
+        // smaller count replaces it, so 0 moves never displaces a set best.
+        if (result && stats.bestMoves == 0) {
             stats.bestMoves = moves;
         }
 
-        if (moves != 0 && stats.bestMoves > moves) {
+        if (result && moves != 0 && stats.bestMoves > moves) {
             stats.bestMoves = moves;
         }
 
         // Same seeding for score, except that a higher score replaces it.
-        if (stats.bestScore == 0) {
+        if (result && stats.bestScore == 0) {
             stats.bestScore = score;
         }
 
-        if (score > stats.bestScore) {
+        if (result && score > stats.bestScore) {
             stats.bestScore = score;
         }
 
-        if (stats.bestTime == 0) {
+        if (result && stats.bestTime == 0) {
             stats.bestTime = time;
         }
 
-        if (time != 0 && stats.bestTime > time) {
+        if (result && time != 0 && stats.bestTime > time) {
             stats.bestTime = time;
         }
 

@@ -96,8 +96,7 @@ public class Component : Object {
 public class Transform : Component {
     Transform parentTransform;
     public List<Transform> children = new List<Transform>();
-    public Vector3 localPosition;
-    public Vector3 localScale = Vector3.one;
+    public Vector3 localPosition, localScale;
 
     public Transform parent {
         get { return parentTransform; }
@@ -268,7 +267,7 @@ public static class Time {
     public static float time, deltaTime;
 }
 
-public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
+public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft }
 
 public static class Screen {
     public static ScreenOrientation orientation = ScreenOrientation.Portrait;

@@ -86,7 +86,7 @@ public class BottomTests : SceneTest {
         Run("click Bottom/Bar/GameBtn", "click TipBox/Statistics", "escape", "escape");
         Singleton<TotalStats>.Instance.SetGameStats(1, true, 300, 90, 125);
         Run("click Bottom/Bar/GameBtn", "click TipBox/Statistics");
-        Assert.Equal("Played: 1\nWon: 1\nWin rate: 100%\nWinning streak: 0\nBest time: 02:05\nBest moves: 90\nBest score: 300\nCumulative score: 300", bottom.uiStatistics.uiLabel.text);
+        Assert.Equal("Played: 1\nWon: 1\nWin rate: 100%\nWinning streak: 1\nBest time: 02:05\nBest moves: 90\nBest score: 300\nCumulative score: 300", bottom.uiStatistics.uiLabel.text);
         Run("click TipBox/SevenDay");
         Assert.True(bottom.ui7Day.IsShowing());
     }

@@ -12,7 +12,7 @@ public class StatsTests : SceneTest {
         stats.SetGameStats(1, false, 500, 90, 250);
         stats.SetGameStats(3, true, 100, 80, 200);
         Restart();
-        Assert.Equal("Stats gamePlayed = 3,gameWon = 2,winningStreak = 1,lastGameResult = False,bestMoves = 90,bestScore = 500,bestTime = 250,cumulativeScore = 850", stats.GetDraw1Stats().ToString());
+        Assert.Equal("Stats gamePlayed = 3,gameWon = 2,winningStreak = 0,lastGameResult = False,bestMoves = 120,bestScore = 200,bestTime = 300,cumulativeScore = 850", stats.GetDraw1Stats().ToString());
         Assert.Equal(1, stats.GetDraw3Stats().gamePlayed);
         stats.ResetData();
         Restart();
