@@ -56,7 +56,7 @@ public class UIAutoComplete : MonoBehaviour {
             return;
         }
 
-        int myOrientation = Orientation.ScreentOrientationToMyOrientation(Screen.orientation);
+        int myOrientation = Orientation.ScreenOrientationToMyOrientation(Screen.orientation);
 
         if (myOrientation == 1) {
             uiWidget.bottomAnchor.absolute = 500;

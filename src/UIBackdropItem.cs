@@ -25,12 +25,12 @@ public class UIBackdropItem : MonoBehaviour {
     /// texture.
     /// </summary>
     public static UIBackdropItem Create(Transform parent, Texture texture) {
-		GameObject sbObj = Instantiate (Resources.Load("Prefabs/UI_BackdropItem")) as GameObject;
-        sbObj.transform.parent = parent;
-        sbObj.transform.localScale = Vector3.zero;
-        sbObj.transform.localScale = Vector3.one;
+		GameObject itemObj = Instantiate (Resources.Load("Prefabs/UI_BackdropItem")) as GameObject;
+        itemObj.transform.parent = parent;
+        itemObj.transform.localScale = Vector3.zero;
+        itemObj.transform.localScale = Vector3.one;
 
-        UIBackdropItem item = sbObj.GetComponent<UIBackdropItem>();
+        UIBackdropItem item = itemObj.GetComponent<UIBackdropItem>();
         item.SetTexture(texture);
 
         return item;

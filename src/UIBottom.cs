@@ -216,7 +216,7 @@ public class UIBottom : UIBase {
         });
     }
 
-    public void ShowDailyNoticeDailog() {
+    public void ShowDailyNoticeDialog() {
         uiDailyNotice.Show(true, null);
         // A true result opens the daily challenge, the same way the rank button does.
         uiDailyNotice.nyCallback = (state) => {

@@ -127,10 +127,10 @@ public class BottomTests : SceneTest {
     [Fact]
     public void DailyNoticeYesOpensTheDailyAndNoCloses() {
         WaitFor(() => Singleton<NtpClient>.Instance.running == 0);
-        bottom.ShowDailyNoticeDailog();
+        bottom.ShowDailyNoticeDialog();
         Run("click DailyNotice/No");
         Assert.False(bottom.uiDailyNotice.IsShowing() || bottom.uiDaily.IsShowing());
-        bottom.ShowDailyNoticeDailog();
+        bottom.ShowDailyNoticeDialog();
         Run("click DailyNotice/Yes");
         Assert.False(bottom.uiDailyNotice.IsShowing());
         Assert.True(bottom.uiDaily.IsShowing());
