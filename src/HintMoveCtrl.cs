@@ -96,10 +96,8 @@ public class HintMoveCtrl {
     }
 
     private long GetTickCount() {
-        // DateTime ticks are 100 ns, so dividing by 10000 gives milliseconds, matching the delay
-        // values.
-        long now = DateTime.Now.Ticks / 10000L;
-        return now;
+        // Milliseconds, matching the delay values.
+        return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
     }
 
     public void OnUpdate() {

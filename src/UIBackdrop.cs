@@ -93,7 +93,6 @@ public class UIBackdrop : UIDialog {
     }
 
     protected override void OnShow() {
-        bool showRate = Singleton<GameSetting>.Instance.rateNotice == 0 ? false : true;
         bool showInvite = Singleton<DataInvite>.Instance.NeedShowInviteLock();
         foreach (UIBackdropItem item in itemList) {
             // While the invite lock applies, invite backdrops are locked and lose the new mark.
