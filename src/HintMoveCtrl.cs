@@ -134,7 +134,7 @@ public class HintMoveCtrl {
     }
 
     private void OnHintMove() {
-        Debug.Log("MoveCardCtrl OnUpdate cardList.Count = " + cardList.Count + ", movePosition.Count = " + movePosition.Count);
+        Debug.Log("HintMoveCtrl OnHintMove cardList.Count = " + cardList.Count + ", movePosition.Count = " + movePosition.Count);
 
         if (cardList.Count > 0 && movePosition.Count > 0) {
             bool result = true;

@@ -149,7 +149,7 @@ public class TotalStats : Singleton<TotalStats> {
 
     public bool IsNewBestMoves(int mode, int moves) {
         Stats stats = (mode == 1) ? draw1ModelStats : draw3ModelStats;
-        Debug.Log("IsNewBestScore mode = " + mode + ", moves = " + moves + ", stats.bestMoves = " + stats.bestMoves);
+        Debug.Log("IsNewBestMoves mode = " + mode + ", moves = " + moves + ", stats.bestMoves = " + stats.bestMoves);
 
         // With no record yet, any move count counts as a new best.
         if (stats.bestMoves == 0) {
@@ -163,7 +163,7 @@ public class TotalStats : Singleton<TotalStats> {
 
     public bool IsNewBestTime(int mode, int time) {
         Stats stats = (mode == 1) ? draw1ModelStats : draw3ModelStats;
-        Debug.Log("IsNewBestScore mode = " + mode + ", time = " + time + ", stats.bestTime = " + stats.bestTime);
+        Debug.Log("IsNewBestTime mode = " + mode + ", time = " + time + ", stats.bestTime = " + stats.bestTime);
 
         if (stats.bestTime == 0) {
             return true;
